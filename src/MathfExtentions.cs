@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no fields or methods, so attaching it adds no behaviour.
+/// </summary>
+public class MathfExtentions : MonoBehaviour
+{
+    public MathfExtentions()
+    {
+
+    }
+}
