@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { OutQuad, Linear, OutQuart }
+    public enum Ease { OutQuad, OutQuart }
     public enum RotateMode { Fast }
     public delegate void TweenCallback();
 
@@ -31,7 +31,7 @@ namespace DG.Tweening
                 if (!tweens.Contains(t)) continue;
                 t.elapsed = MathF.Min(t.elapsed + deltaTime, t.duration);
                 float k = t.duration > 0 ? t.elapsed / t.duration : 1;
-                t.apply(1 - MathF.Pow(1 - k, t.ease == Ease.Linear ? 1 : t.ease == Ease.OutQuart ? 4 : 2));
+                t.apply(1 - MathF.Pow(1 - k, t.ease == Ease.OutQuart ? 4 : 2));
                 if (k < 1) continue;
                 tweens.Remove(t);
                 t.onComplete?.Invoke();

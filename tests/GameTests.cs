@@ -152,8 +152,8 @@ public class GameTests
         float bloom = settings.bloomIntensity, lowest = 1, highestBloom = 0;
         for(int i = 0; i < 600 && !(lowest < 0.3f && overlay.color.a > 0.9f); i++){
             Engine.Frame();
-            lowest = Mathf.Clamp(overlay.color.a, 0, lowest);
-            highestBloom = Mathf.Clamp(settings.bloomIntensity, highestBloom, 100);
+            lowest = System.Math.Min(lowest, overlay.color.a);
+            highestBloom = System.Math.Max(highestBloom, settings.bloomIntensity);
         }
         Assert.True(lowest < 0.3f);
         Assert.True(overlay.color.a > 0.9f);
