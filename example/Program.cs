@@ -59,7 +59,8 @@ public static class Commands
             // The rate is the turn spread over the half second that follows, in radians a second.
             Vector3 old = Input.gyro.attitude.eulerAngles;
             Input.gyro.attitude = Quaternion.Euler(n[0], n[1], n[2]);
-            Input.gyro.rotationRate = (Input.gyro.attitude.eulerAngles - old) * (Mathf.Deg2Rad * 2);
+            Vector3 now = Input.gyro.attitude.eulerAngles;
+            Input.gyro.rotationRate = new Vector3(Mathf.DeltaAngle(old.x, now.x), Mathf.DeltaAngle(old.y, now.y), Mathf.DeltaAngle(old.z, now.z)) * (Mathf.Deg2Rad * 2);
         }else if(line.Trim() == "escape"){
             Input.Press(KeyCode.Escape);
             Engine.Frame();

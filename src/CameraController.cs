@@ -125,6 +125,8 @@ public class CameraController : MonoBehaviour
             // Bloom falls linearly from defBloom + bloomAmount back toward defBloom. With
             // shockTime 0.5 and 0.25 left, it adds half of bloomAmount.
             settings.bloomIntensity = defBloom + ((shockTimer/shockTime) * bloomAmount);
+        }else{
+            settings.bloomIntensity = defBloom;
         }
 
     }

@@ -31,6 +31,8 @@ public class GooglePlayButtonController : MonoBehaviour
         // The "on" look is taken from the colours set in the inspector at start.
         onMainColor = buttonImage.color;
         onShadowColor = buttonShadow.effectColor;
+        // Shows the look of memStatus, so a start while not connected shows the off look.
+        changeStatus(memStatus);
     }
 
     void Update()

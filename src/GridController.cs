@@ -18,7 +18,7 @@ public class GridController : MonoBehaviour
 
         testText.text = Input.gyro.rotationRate.ToString();
 
-        Vector2 newPos = new Vector2(angles.x, angles.y);
+        Vector2 newPos = new Vector2(Mathf.DeltaAngle(0, angles.x), Mathf.DeltaAngle(0, angles.y));
 
         transform.rotation = Input.gyro.attitude;
 

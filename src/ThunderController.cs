@@ -8,7 +8,8 @@ public class ThunderController : MonoBehaviour
 
     public float maxLightningLength = 0f;
     float lightningLength = 0f;
-    float lightningLengthTimer = 0f;
+    // Starts below zero so the first frame rolls a wait and a length before any flash.
+    float lightningLengthTimer = -1f;
 
     [Space]
     public Image blackImage;

@@ -79,6 +79,7 @@ namespace UnityEngine
         public static float Atan(float f) => MathF.Atan(f);
         public static float Tan(float f) => MathF.Tan(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static float DeltaAngle(float current, float target){ float d = ((target - current) % 360 + 360) % 360; return d > 180 ? d - 360 : d; }
     }
 
     public static class Random

@@ -148,6 +148,8 @@ public class GameTests
         load();
         Assert.True(gm.thunderAudio.isPlaying);
         var overlay = gm.thunderObjects[0].GetComponent<UnityEngine.UI.Image>();
+        // No flash before the first rolled wait.
+        Assert.True(overlay.color.a <= 1);
         var settings = CameraController.main.settings;
         float bloom = settings.bloomIntensity, lowest = 1, highestBloom = 0;
         for(int i = 0; i < 600 && !(lowest < 0.3f && overlay.color.a > 0.9f); i++){
@@ -249,6 +251,11 @@ public class GameTests
         gm.gameOver();
         Assert.Empty(PlayGamesPlatform.Instance.reportedScores);
 
+        // A reload while signed out shows the off look.
+        load();
+        var button = Object.FindObjectOfType<GooglePlayButtonController>();
+        Assert.Equal(button.offMainColor, button.buttonImage.color);
+
         Commands.Run("tap googleplay");
         Assert.Equal("Google Play: Signed In", text("GooglePlayText"));
     }
@@ -297,6 +304,10 @@ public class GameTests
         Assert.Equal(30, grid.transform.eulerAngles.z, 2);
         Assert.True(grid.transform.position.x > 4 && grid.transform.position.y > 8);
         Assert.NotEqual("(0.00, 0.00, 0.00)", grid.testText.text);
+
+        // Tilted just past zero, the angles wrap to near 360 but the grid stays near the middle.
+        Commands.Run("tilt -10 -5 0");
+        Assert.True(grid.transform.position.x < 0 && grid.transform.position.x > -3);
     }
 
     [Theory]
