@@ -63,7 +63,7 @@ namespace UnityEngine
 
     public struct Color32
     {
-        public byte r, g, b, a;
+        public byte a;
     }
 
     public struct Bounds
