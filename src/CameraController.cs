@@ -96,8 +96,7 @@ public class CameraController : MonoBehaviour
         float vFOVInRads = 2 * Mathf.Atan(Mathf.Tan(hFOVInRads / 2) / aspectRatio);
  
         // Then, convert back to degrees and return
-        float vFOV = vFOVInRads * Mathf.Rad2Deg;
-        return vFOV;
+        return vFOVInRads * Mathf.Rad2Deg;
     }
 
     public void shock(){

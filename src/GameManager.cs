@@ -341,7 +341,7 @@ public class GameManager : MonoBehaviour
 
     public void spawnDot(Vector2 pos, float rot){
         //spawn the dot object
-	    GameObject spawned = Instantiate(dotPrefab, pos, Quaternion.Euler(0,0,rot), dotHolder);
+        Instantiate(dotPrefab, pos, Quaternion.Euler(0,0,rot), dotHolder);
     }
 
     IEnumerator clearTrail(){
