@@ -485,7 +485,12 @@ public class GameManager : MonoBehaviour
     IEnumerator winEnum()
     {
         yield return new WaitForSeconds(1);
-        zoomOutCamera();yield return new WaitForSeconds(1);reloadLevel();
+
+        zoomOutCamera();
+
+        yield return new WaitForSeconds(1);
+
+        reloadLevel();
     }
 
     IEnumerator gameOverEnum()
