@@ -57,7 +57,7 @@ public class GameTests
     static string text(string name) => Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == name).text;
 
     [Fact]
-    public void Job01_CutStartsRunAndCutsPaper(){
+    public void CutStartsRunAndCutsPaper(){
         placeDots(0, -1, 0.5f, -1);
         Commands.Run("swipe -3 1 3 1");
 
@@ -73,7 +73,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job02_WinReloadsIntoNextLevelAndKeepsHighScore(){
+    public void WinReloadsIntoNextLevelAndKeepsHighScore(){
         placeDots(1.8f, 1.8f, 1.7f, 1.7f);
         Commands.Run("swipe 1.4 -3 1.4 3");
         Assert.False(gm.isGameOver);
@@ -94,7 +94,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job03_DotOnFallingPieceLosesRun(){
+    public void DotOnFallingPieceLosesRun(){
         placeDots(0, 1.5f, 0, -1.5f);
         Commands.Run("swipe -3 1 3 1");
 
@@ -110,7 +110,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job04_DotBouncesOffCutEdgeAndStaysInside(){
+    public void DotBouncesOffCutEdgeAndStaysInside(){
         Dot[] dots = placeDots(0, 0, -1, -1);
         Commands.Run("swipe -3 1 3 1");
         dots[0].speed = 1.5f;
@@ -125,7 +125,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job05_TimeModeCountsDownAndEndsRunAtZero(){
+    public void TimeModeCountsDownAndEndsRunAtZero(){
         GameManager.currGameMode = GameManager.GameMode.Time;
         load();
         placeDots(0, -1, 0.5f, -1);
@@ -143,7 +143,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job06_ThunderFlashClearsOverlayAndFadesBack(){
+    public void ThunderFlashClearsOverlayAndFadesBack(){
         GameManager.currGameMode = GameManager.GameMode.Thunder;
         load();
         Assert.True(gm.thunderAudio.isPlaying);
@@ -164,7 +164,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job07_ChallengesMenuLocksCuttingAndHidesSignForGood(){
+    public void ChallengesMenuLocksCuttingAndHidesSignForGood(){
         Assert.True(gm.signObject.activeSelf);
         Commands.Run("tap challenges");
         Assert.True(gm.isGameplayLocked);
@@ -184,7 +184,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job08_CardRestartsIntoItsMode(){
+    public void CardRestartsIntoItsMode(){
         PlayerPrefs.SetInt("time", 7);
         load();
         Commands.Run("tap time");
@@ -197,7 +197,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job09_SettingsLockCuttingAndEscapeClosesThem(){
+    public void SettingsLockCuttingAndEscapeClosesThem(){
         Commands.Run("tap settings");
         Assert.Contains("openSettings", gm.settingsAnimator.triggers);
         Commands.Run("swipe -3 1 3 1");
@@ -209,7 +209,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job10_SoundMutesAndIsKeptAcrossStarts(){
+    public void SoundMutesAndIsKeptAcrossStarts(){
         var sound = Object.FindObjectOfType<SoundButtonController>();
         Commands.Run("tap sound");
         Assert.True(sound.mixer.GetFloat("MasterVolume", out float volume));
@@ -227,7 +227,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job11_EffectsTurnBloomOffAndAreKeptAcrossStarts(){
+    public void EffectsTurnBloomOffAndAreKeptAcrossStarts(){
         Commands.Run("tap vfx");
         Assert.False(CameraController.main.settings.bloomEnabled);
         Assert.Equal("VFX: Off", text("VFXText"));
@@ -241,7 +241,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job12_GooglePlaySignsOutAndIn(){
+    public void GooglePlaySignsOutAndIn(){
         Assert.True(PlayGamesController.main.isConnected);
         Commands.Run("tap googleplay");
         Assert.False(PlayGamesController.main.isConnected);
@@ -261,7 +261,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_LinkOpensItsAddress(){
+    public void LinkOpensItsAddress(){
         var console = new StringWriter();
         var error = System.Console.Error;
         System.Console.SetError(console);
@@ -271,7 +271,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job14_MenuEndsRunWithoutGameOver(){
+    public void MenuEndsRunWithoutGameOver(){
         placeDots(0, -1, 0.5f, -1);
         Commands.Run("swipe -3 1 3 1");
         Commands.Run("tap menu");
@@ -284,7 +284,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job15_TipKeepsAcrossReloadsAndChangesOnTap(){
+    public void TipKeepsAcrossReloadsAndChangesOnTap(){
         var loading = Object.FindObjectOfType<LoadingController>();
         string tip = loading.text.text;
         load();
@@ -297,7 +297,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job16_TiltTurnsTheGrid(){
+    public void TiltTurnsTheGrid(){
         Commands.Run("tilt 20 40 30");
         var grid = Object.FindObjectOfType<GridController>();
 
